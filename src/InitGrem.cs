@@ -10,14 +10,13 @@ public class InitGrem : MonoBehaviour {
 
         c = GameObject.Find("ARCamera");
 
-	    // Splits "Take 001" into four frame ranges. Frame 640 is both the last frame of pas2b and
-	    // the first of pas3.
+	    // Splits "Take 001" into four frame ranges.
 	    fullAnim = grem.GetComponent<Animation>()["Take 001"].clip;
 
         grem.GetComponent<Animation>().AddClip(fullAnim, "pas1", 0, 138, false);
         grem.GetComponent<Animation>().AddClip(fullAnim, "pas2a", 139, 172, false);
         grem.GetComponent<Animation>().AddClip(fullAnim, "pas2b", 173, 640, false);
-        grem.GetComponent<Animation>().AddClip(fullAnim, "pas3", 640, 1000, false);
+        grem.GetComponent<Animation>().AddClip(fullAnim, "pas3", 641, 1000, false);
 
         grem.GetComponent<Animation>().Play("pas1");
 	

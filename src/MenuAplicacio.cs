@@ -509,6 +509,7 @@ public class MenuAplicacio : MonoBehaviour
 		
 		ViewController.CloseUpdating();
 		this.GetComponent<QRreader>().enabled = true;
+		CheckCustomURL();
 	}
 	
 	private bool CheckOnTrack()

@@ -1,5 +1,12 @@
 using UnityEngine;
 
+[System.Serializable]
+public class mMagnitude{
+	public float minMagnitude;
+	public float maxMagnitude;
+	public AudioClip clip;
+}
+
 public class PlaySoundOnCollide : MonoBehaviour {
 
 	public mMagnitude[] AudioMagnitude;

@@ -9,6 +9,7 @@ public class ShareFacebook : MonoBehaviour {
 	}
 
 	void OnClick(){
+		OpenFacebook();
 	}
 
 	void OpenFacebook() {

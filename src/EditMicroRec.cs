@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class EditMicroRec : MonoBehaviour {
+
+	public bool micConnected;
+	public bool recorded;
+
+	void Start () {
+		micConnected = Microphone.devices.Length > 0;
+	}
+}
