@@ -453,7 +453,7 @@ namespace Vuforia{
             OnTrackingFound();
         }
 
-        private static string CachePath(string name, string extension){
+        internal static string CachePath(string name, string extension){
             string path = Application.persistentDataPath + "/" + name + extension;
             string basePath = System.IO.Path.GetFullPath(Application.persistentDataPath).TrimEnd('/', '\\') + System.IO.Path.DirectorySeparatorChar;
             if(!System.IO.Path.GetFullPath(path).StartsWith(basePath, System.StringComparison.Ordinal)){

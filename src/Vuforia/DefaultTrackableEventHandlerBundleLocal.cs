@@ -120,12 +120,12 @@ namespace Vuforia{
             BundleEstatic be = null;
             string versio = null;
             string videoVersio = null;
-            if(File.Exists(CachePath(name, ".txt"))){
-                be = jpe.ParseString(File.ReadAllText(CachePath(name, ".txt")));
+            if(File.Exists(DefaultTrackableEventHandlerBundleEstatic.CachePath(name, ".txt"))){
+                be = jpe.ParseString(File.ReadAllText(DefaultTrackableEventHandlerBundleEstatic.CachePath(name, ".txt")));
                 versio = be.Version;
                 videoVersio = be.VideoVersion;
             }
-            bool fromCache = be != null && File.Exists(CachePath(name, ".sion"));
+            bool fromCache = be != null && File.Exists(DefaultTrackableEventHandlerBundleEstatic.CachePath(name, ".sion"));
             string edit;
             string record;
             if(wwwMeta.error != null){
@@ -142,13 +142,13 @@ namespace Vuforia{
                 record = b.Record;
                 StartCoroutine(AddView(name));
                 System.DateTime start = System.DateTime.Now;
-                if(b.Video!=null && (!File.Exists(CachePath(name, ".mp4")) || videoVersio!=b.VideoVersion)){
+                if(b.Video!=null && (!File.Exists(DefaultTrackableEventHandlerBundleEstatic.CachePath(name, ".mp4")) || videoVersio!=b.VideoVersion)){
                     wwwVideo = new WWW(b.Video);
                     while(Downloading(wwwVideo, start)){
                         yield return null;
                         if(run != runs) yield break;
                     }
-                    File.WriteAllBytes(CachePath(name, ".mp4"), wwwVideo.bytes);
+                    File.WriteAllBytes(DefaultTrackableEventHandlerBundleEstatic.CachePath(name, ".mp4"), wwwVideo.bytes);
                 }
                 fromCache = fromCache && versio==b.Version;
                 if(!fromCache){
@@ -166,19 +166,19 @@ namespace Vuforia{
                         Done();
                         yield break;
                     }
-                    File.WriteAllBytes(CachePath(name, ".sion"), www.bytes);
-                    File.WriteAllBytes(CachePath(name, ".png"), wwwThumb.texture.EncodeToPNG());
+                    File.WriteAllBytes(DefaultTrackableEventHandlerBundleEstatic.CachePath(name, ".sion"), www.bytes);
+                    File.WriteAllBytes(DefaultTrackableEventHandlerBundleEstatic.CachePath(name, ".png"), wwwThumb.texture.EncodeToPNG());
                     if(bundle!=null) bundle.Unload(true);
                     bundle = www.assetBundle;
                     www = null;
                 }
                 // GenerateMetaData writes any non-null flag as "1", so only a record of 1 is passed on.
-                File.WriteAllText(CachePath(name, ".txt"), jpe.GenerateMetaData(b.Estatic,b.Sphere,b.Gyro,b.Resize,b.Drag,b.Edit,b.Reorientar,
+                File.WriteAllText(DefaultTrackableEventHandlerBundleEstatic.CachePath(name, ".txt"), jpe.GenerateMetaData(b.Estatic,b.Sphere,b.Gyro,b.Resize,b.Drag,b.Edit,b.Reorientar,
                     System.Convert.ToInt32(record)==1 ? "1" : null,b.Version,b.VideoVersion));
             }
             if(fromCache){
                 if(bundle!=null) bundle.Unload(true);
-                AssetBundleCreateRequest acr = AssetBundle.LoadFromMemoryAsync(File.ReadAllBytes(CachePath(name, ".sion")));
+                AssetBundleCreateRequest acr = AssetBundle.LoadFromMemoryAsync(File.ReadAllBytes(DefaultTrackableEventHandlerBundleEstatic.CachePath(name, ".sion")));
                 while(!acr.isDone){
                     MenuAplicacio.progress=acr.progress;
                     yield return null;
@@ -222,15 +222,6 @@ namespace Vuforia{
                 component.enabled = visible;
             foreach (Collider component in GetComponentsInChildren<Collider>())
                 component.enabled = visible;
-        }
-
-        private static string CachePath(string name, string extension){
-            string path = Application.persistentDataPath + "/" + name + extension;
-            string basePath = System.IO.Path.GetFullPath(Application.persistentDataPath).TrimEnd('/', '\\') + System.IO.Path.DirectorySeparatorChar;
-            if(!System.IO.Path.GetFullPath(path).StartsWith(basePath, System.StringComparison.Ordinal)){
-                throw new System.Exception("Invalid bundle name: " + name);
-            }
-            return path;
         }
     }
 }

@@ -73,6 +73,9 @@ namespace UnityEngine
             Vibrations = 0;
             Time.time = 0;
             PlayerPrefs.Clear();
+            Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+            Microphone.devices = new string[0];
+            Microphone.recording = false;
             pendingHeld = Input.held = Input.wasHeld = false;
             Input.mouse = Vector3.zero;
             Input.touches = new Touch[0];

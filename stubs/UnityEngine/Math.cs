@@ -92,6 +92,13 @@ namespace UnityEngine
             return d < 0 ? d + 360f : d;
         }
 
+        // As the engine stores a rotation: of unit length, and the identity for an all-zero one.
+        internal static Quaternion Normalized(Quaternion q)
+        {
+            float n = MathF.Sqrt(q.x * q.x + q.y * q.y + q.z * q.z + q.w * q.w);
+            return n < 1e-6f ? identity : new Quaternion(q.x / n, q.y / n, q.z / n, q.w / n);
+        }
+
         // The conjugate: the inverse of a unit rotation.
         public static Quaternion Inverse(Quaternion q) { return new Quaternion(-q.x, -q.y, -q.z, q.w); }
 

@@ -45,11 +45,6 @@ namespace Vuforia
             handlers.Add(handler);
             handler.OnInitialized();
         }
-
-        internal override void OnFrame()
-        {
-            foreach (var h in handlers.ToArray()) h.OnTrackablesUpdated();
-        }
     }
 
     public class UserDefinedTargetBuildingBehaviour : MonoBehaviour
