@@ -10,7 +10,7 @@ public static class Program
     public static int Main()
     {
         Environment.SetEnvironmentVariable("WWW_BASE", "file://" + Path.Combine(AppContext.BaseDirectory, "content"));
-        string data = Path.Combine(Path.GetTempPath(), "zenmenix-example");
+        string data = Path.Combine(Path.GetTempPath(), "app-example");
         if (Directory.Exists(data)) Directory.Delete(data, true);
         Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", data);
         PlayerPrefs.SetInt("tutorial", 5);

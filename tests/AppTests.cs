@@ -135,9 +135,9 @@ public class AppTests : Fixture
     }
 
     [Fact]
-    public void Link_AtLaunchOpensStaticContentAndDeletesKey()
+    public void Link_AtLaunchOpensStaticContentDeletesKeyAndAPhotoClosesIt()
     {
-        PlayerPrefs.SetString("url", "zenmenix:k3x9=hash"); // 9 chars dropped
+        PlayerPrefs.SetString("url", "arlink://k3x9=hash"); // 9 chars dropped
         With("opener", typeof(OpensInfo));
         Serve("/s/k3x9.txt?token_hash=hash&dl=1", "{\"name\":\"gremlin\",\"android\":\"h/s/k3x9/gremlin.sion\",\"bundleurl\":\"h/s/k3x9/gremlin.png\",\"version\":\"3\",\"record\":\"0\"}");
         StartApp();
@@ -147,6 +147,14 @@ public class AppTests : Fixture
         Assert.True(V.vAR_close.activeSelf);
         Assert.False(PlayerPrefs.HasKey("url") || V.panel_info.activeSelf);
         Assert.False(Reco);
+        // a photo of it closes it too, though no target was ever found
+        MenuShare share = Ar.GetComponent<MenuShare>();
+        share.StartCoroutine(share.TakeScreenshot());
+        Host.Frame();
+        Assert.True(V.panel_share.activeSelf && File.Exists(data + "/zenmenix.png"));
+        Assert.True(MenuAplicacio.go == null);
+        Assert.False(V.vAR_close.activeSelf);
+        Assert.Empty(Host.Errors);
     }
 
     [Fact]

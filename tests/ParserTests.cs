@@ -78,8 +78,8 @@ public class ParserTests : Fixture
     [Fact]
     public void FormatURLZenmeNix_GivesTokenAddress()
     {
-        Assert.Equal(Dl + "id.txt?token_hash=hash&dl=1", FormatURLZenmeNix.GetURLMetaData("zenmenix:id=hash"));
-        Assert.ThrowsAny<ArgumentException>(() => FormatURLZenmeNix.GetURLMetaData("zenmenix:idhash"));
+        Assert.Equal(Dl + "id.txt?token_hash=hash&dl=1", FormatURLZenmeNix.GetURLMetaData("arlink://id=hash"));
+        Assert.ThrowsAny<ArgumentException>(() => FormatURLZenmeNix.GetURLMetaData("arlink://idhash"));
         Assert.ThrowsAny<ArgumentException>(() => FormatURLZenmeNix.GetURLMetaData("short"));
     }
 }

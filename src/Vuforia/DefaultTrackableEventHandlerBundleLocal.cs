@@ -26,6 +26,8 @@ namespace Vuforia{
         {
             urlCloud = GetComponent<FormatURLCloud>();
             if(!urlCloud) urlCloud = gameObject.AddComponent<FormatURLCloud>();
+            // Set here too, so MenuShare can close it before any target is found (content opened by a link).
+            MenuAplicacio.ImageTargetActual = this;
             mTrackableBehaviour = GetComponent<TrackableBehaviour>();
             if (mTrackableBehaviour)
             {

@@ -17,7 +17,7 @@ namespace UnityEngine
         {
             get
             {
-                string path = Environment.GetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH") ?? Path.Combine(Path.GetTempPath(), "zenmenix-data");
+                string path = Environment.GetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH") ?? Path.Combine(Path.GetTempPath(), "app-data");
                 Directory.CreateDirectory(path);
                 return path;
             }
