@@ -31,7 +31,7 @@ public class ColliderSetTrigger : MonoBehaviour {
 	/// Casts from the mouse position through Camera.main up to 1000 units; needs a camera tagged
 	/// MainCamera.
 	/// </summary>
-	void FixedUpdate(){
+	void Update(){
 		// Raycast
 		
 		Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);

@@ -24,5 +24,6 @@ public class LoadExternalAudio : MonoBehaviour {
 		
 		Objecte.GetComponent<AudioSource>().clip = wwwAudio.audioClip;
 		Objecte.GetComponent<AudioSource>().Play();
+		wwwAudio.Dispose();
 	}
 }

@@ -21,6 +21,7 @@ public class LoadExternalTexture : MonoBehaviour {
 		// Using .material gives this renderer its own material copy, so other objects sharing the
 		// material keep their texture.
 		Objecte.GetComponent<Renderer>().material.mainTexture = wwwTexture.texture;
+		wwwTexture.Dispose();
         
 	}
 }

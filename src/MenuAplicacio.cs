@@ -36,7 +36,7 @@ public class MenuAplicacio : MonoBehaviour
 	private Bundle b;
 	
 	private CameraDevice.FocusMode mFocusMode;
-	private float _doubleTapTimeD;
+	private float _doubleTapTimeD = float.MinValue;
 	
 	public static bool firstparp = true;
 	private bool parp = true;
@@ -376,7 +376,7 @@ public class MenuAplicacio : MonoBehaviour
 	
 	IEnumerator DownloadVersion()
 	{
-		WWW wwwIP = new WWW("http://content-host.example/sion/getSionIP.php");
+		WWW wwwIP = new WWW("https://content-host.example/sion/getSionIP.php");
 		yield return wwwIP;
 		if (wwwIP.error != null)
 		{
@@ -388,7 +388,7 @@ public class MenuAplicacio : MonoBehaviour
 			ViewController.ip = wwwIP.text;
 		}
 		
-		WWW wwwVersio = new WWW("http://"+ViewController.ip+"/ZenmeNix/getSionInfo.php?type=android_new");
+		WWW wwwVersio = new WWW("https://"+ViewController.ip+"/ZenmeNix/getSionInfo.php?type=android_new");
 		yield return wwwVersio;
 		if (string.Compare(wwwVersio.text, versioActual) != 0 && wwwVersio.error == null)
 		{
@@ -404,7 +404,7 @@ public class MenuAplicacio : MonoBehaviour
 		{
 			ViewController.vUpdate_label.text = "Checking updates";
 			
-			WWW wwwVersio = new WWW("http://"+ViewController.ip+"/ZenmeNix/getSionInfo.php?type=cloud");
+			WWW wwwVersio = new WWW("https://"+ViewController.ip+"/ZenmeNix/getSionInfo.php?type=cloud");
 			yield return wwwVersio;
 			if (wwwVersio.error == null)
 			{
@@ -450,8 +450,8 @@ public class MenuAplicacio : MonoBehaviour
 	{
 		ViewController.vUpdate_label.text = "Updating content";
 		
-		WWW wwwDat = new WWW("http://"+ViewController.ip+"/ZenmeNix/files/sion_targets2_46.dat");
-		WWW wwwXML = new WWW("http://"+ViewController.ip+"/ZenmeNix/files/sion_targets2_46.xml");
+		WWW wwwDat = new WWW("https://"+ViewController.ip+"/ZenmeNix/files/sion_targets2_46.dat");
+		WWW wwwXML = new WWW("https://"+ViewController.ip+"/ZenmeNix/files/sion_targets2_46.xml");
 		
 		while(!wwwXML.isDone || !wwwDat.isDone)
 		{
@@ -464,10 +464,13 @@ public class MenuAplicacio : MonoBehaviour
 		yield return wwwDat;
 		yield return wwwXML;
 		
-		System.IO.File.WriteAllBytes(Application.persistentDataPath + "/sion_targets2.dat", wwwDat.bytes);
-		System.IO.File.WriteAllBytes(Application.persistentDataPath + "/sion_targets2.xml", wwwXML.bytes);
-		
-		System.IO.File.WriteAllText(Application.persistentDataPath + "/cbd.txt", v);
+		if (wwwDat.error == null && wwwXML.error == null)
+		{
+			System.IO.File.WriteAllBytes(Application.persistentDataPath + "/sion_targets2.dat", wwwDat.bytes);
+			System.IO.File.WriteAllBytes(Application.persistentDataPath + "/sion_targets2.xml", wwwXML.bytes);
+			
+			System.IO.File.WriteAllText(Application.persistentDataPath + "/cbd.txt", v);
+		}
 		
 		StartCoroutine(LoadDataSet());
 	}

@@ -52,6 +52,10 @@ public class MenuShare : MonoBehaviour
         // Apply uploads the pixels so the texture can be shown as the share panel's mainTexture.
         tex.Apply();
 
+        if (foto != null)
+        {
+            Destroy(foto);
+        }
         foto = tex;
 
         ViewController.vAR_gota_video.SetActive(false);
@@ -229,12 +233,13 @@ public class MenuShare : MonoBehaviour
                     }
                 }
 
-                if (ViewController.vAR_foto.activeInHierarchy == false)
+                if (ViewController.vAR_foto.activeInHierarchy == false || ViewController.vAR_foto.GetComponentsInChildren<UISprite>()[0].enabled == false)
                 {
                     ViewController.vAR_foto.SetActive(true);
 
                     // The face-placing branch hides vAR_foto by disabling its sprites and labels,
-                    // not by deactivating it, so they are switched back on here.
+                    // not by deactivating it, so they are switched back on here, also while it is
+                    // still active.
                     SpriteComponents = ViewController.vAR_foto.GetComponentsInChildren<UISprite>();
 
                     foreach (UISprite component in SpriteComponents)
@@ -301,10 +306,9 @@ public class MenuShare : MonoBehaviour
                     ViewController.vAR_edit_change_list.SetActive(false);
                 }
 
-                // Only the first sprite is checked, as a flag for the whole group. vAR_foto must
-                // be active and have at least one UISprite, because inactive children are not
-                // returned.
-                if (ViewController.vAR_foto.GetComponentsInChildren<UISprite>()[0].enabled)
+                // Only the first sprite is checked, as a flag for the whole group. An inactive
+                // vAR_foto is already hidden and returns no sprites, so it is left as it is.
+                if (ViewController.vAR_foto.activeInHierarchy && ViewController.vAR_foto.GetComponentsInChildren<UISprite>()[0].enabled)
                 {
                     SpriteComponents = ViewController.vAR_foto.GetComponentsInChildren<UISprite>();
 

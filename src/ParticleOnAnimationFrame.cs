@@ -13,7 +13,8 @@ public class ParticleOnAnimationFrame : MonoBehaviour {
 	}
 	private void FixedUpdate () {
 		// Clip time and Frame are both in seconds. Spawning happens once per pass, and the once
-		// flag re-arms whenever the clip time truncates to 0, meaning under one second.
+		// flag re-arms whenever the clip time truncates to 0, meaning under one second, and is
+		// not past Frame.
 		if (ObjecteAnimat.GetComponent<Animation>()[Animacio.name].time > Frame && once)
 		{
 			GameObject objecte = spawnParticle();	
@@ -21,7 +22,7 @@ public class ParticleOnAnimationFrame : MonoBehaviour {
 			objecte.transform.rotation = Objecte.transform.rotation;
 			once = false;
 		}
-		if ( (int) ObjecteAnimat.GetComponent<Animation>()[Animacio.name].time == 0 )
+		if ( (int) ObjecteAnimat.GetComponent<Animation>()[Animacio.name].time == 0 && ObjecteAnimat.GetComponent<Animation>()[Animacio.name].time <= Frame )
 		{
 			once = true;	
 		}

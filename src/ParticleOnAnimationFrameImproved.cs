@@ -27,8 +27,9 @@ public class ParticleOnAnimationFrameImproved : MonoBehaviour {
 			double rounded = System.Math.Truncate(frame);
 			double decimals = frame - rounded;
 
-			// A new cycle, or time under one second, re-arms the spawn so it fires once per loop.
-			if(loopCount < rounded || (int)ObjecteAnimat.GetComponent<Animation>()[Animacio.name].time == 0)
+			// A new cycle, or time under one second and before Frame, re-arms the spawn so it fires
+			// once per loop.
+			if(loopCount < rounded || ((int)ObjecteAnimat.GetComponent<Animation>()[Animacio.name].time == 0 && ObjecteAnimat.GetComponent<Animation>()[Animacio.name].time < Frame))
 			{
 				loopCount = (int)rounded;
 				once = true;
@@ -46,8 +47,8 @@ public class ParticleOnAnimationFrameImproved : MonoBehaviour {
 		else
 		{
 
-			// Re-arms while time is under one second, so a replay spawns again.
-			if((int)ObjecteAnimat.GetComponent<Animation>()[Animacio.name].time == 0)
+			// Re-arms while time is under one second and before Frame, so a replay spawns again.
+			if((int)ObjecteAnimat.GetComponent<Animation>()[Animacio.name].time == 0 && ObjecteAnimat.GetComponent<Animation>()[Animacio.name].time < Frame)
 			{
 				once = true;
 			}

@@ -11,7 +11,7 @@ public class PlayAnimationCustom : MonoBehaviour {
 		Target [animationName].speed = speed;
 	
 		// Reverse play starts from the end so it runs back toward zero.
-		if(speed == -1) {
+		if(speed < 0) {
 			Target [animationName].time = Target [animationName].length;
 		}
 

@@ -23,6 +23,8 @@ public class TriggerTextura : MonoBehaviour {
 	
 	void OnTriggerEnter(Collider other) 
 	{
+		// A hide still pending from an earlier exit is cancelled.
+		StopAllCoroutines();
 		// Reading material gives this renderer its own copy, so the shared material keeps its
 		// texture.
 		objecte.GetComponent<Renderer>().material.mainTexture = textura;

@@ -52,6 +52,16 @@ public class AppTests : Fixture
     }
 
     [Fact]
+    public void StartUp_FailedDatasetDownloadKeepsTheCachedDatasetAndVersion()
+    {
+        Cache("40");
+        Serve("/ZenmeNix/getSionInfo.php?type=cloud", "46");
+        StartApp(withServer: false);
+        Assert.Equal(new[] { "cached" }, Targets());
+        Assert.Equal("40", Read("cbd.txt"));
+    }
+
+    [Fact]
     public void StartUp_UnchangedVersionLoadsCacheWithoutDownload()
     {
         Cache("46");
@@ -75,7 +85,6 @@ public class AppTests : Fixture
     public void BackKey_ClosesOpenPanelThenQuitsOnSecondPressWithin2s()
     {
         StartApp();
-        Host.Run(110); // the double-tap time starts at 0
         V.panel_share.SetActive(true);
         V.vShare_pas_inicial.SetActive(false);
         Host.Key(KeyCode.Escape); Host.Frame();
@@ -196,9 +205,17 @@ public class AppTests : Fixture
         MenuAplicacio.putFace = true;
         Host.Frame();
         Assert.False(V.vAR_edit_put_face.activeSelf || V.vAR_video.activeSelf || V.vAR_foto.GetComponentInChildren<UISprite>().enabled);
+        MenuAplicacio.putFace = false;
+        Host.Frame();
+        Assert.True(V.vAR_foto.GetComponentInChildren<UISprite>().enabled && V.vAR_foto.GetComponentInChildren<UILabel>().enabled);
+        MenuAplicacio.putFace = true;
         DefaultTrackableEventHandlerBundleLocal.onTrack = false;
         Host.Frame();
         Assert.True(V.vAR_gota.activeSelf && !V.vAR_foto.activeSelf && !V.vAR_edit_put_face.activeSelf);
+        // tracked again in face-placing mode: the hidden photo button stays hidden, with no error
+        DefaultTrackableEventHandlerBundleLocal.onTrack = true;
+        Host.Frame();
+        Assert.Empty(Host.Errors);
     }
 
     [Fact]

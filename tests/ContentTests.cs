@@ -152,8 +152,8 @@ public class ContentTests : Fixture
         Assert.True(t.width == 4 && t.height == 2 && shared.mainTexture == null);
     }
 
-    // Particle "p" (inactive, with an inactive child) at frame 1.5 s of the playing clip.
-    static Transform Particle(Type t, string clip)
+    // Particle "p" (inactive, with an inactive child) at frame 1.5 s (or another) of the playing clip.
+    static Transform Particle(Type t, string clip, float frame = 1.5f)
     {
         var a = Anim(("a", 3));
         a.AddClip(new AnimationClip(), "l", 0, 60, true);
@@ -164,7 +164,7 @@ public class ContentTests : Fixture
         var s = With("s", t);
         s.transform.position = new Vector3(1, 2, 3);
         dynamic c = s.GetComponent(t);
-        c.ObjecteAnimat = a.gameObject; c.Animacio = a[clip].clip; c.Frame = 1.5f; c.particle = p;
+        c.ObjecteAnimat = a.gameObject; c.Animacio = a[clip].clip; c.Frame = frame; c.particle = p;
         if (clip == "l") c.isLoop = true;
         a.Play(clip);
         return s.transform;
@@ -190,6 +190,17 @@ public class ContentTests : Fixture
         Host.Run(200); // 2 s cycles: spawns at 1.5 and 3.5
         Assert.Equal(2, s.childCount);
         Assert.True(s.GetChild(1).GetChild(0).gameObject.activeInHierarchy);
+    }
+
+    [Theory]
+    [InlineData(typeof(ParticleOnAnimationFrame), "a")]
+    [InlineData(typeof(ParticleOnAnimationFrameImproved), "a")]
+    [InlineData(typeof(ParticleOnAnimationFrameImproved), "l")]
+    public void Particle_FrameUnderOneSecondSpawnsOnce(Type t, string clip)
+    {
+        var s = Particle(t, clip, .5f);
+        Host.Run(45);
+        Assert.Equal(1, s.childCount);
     }
 
     [Fact]
@@ -377,6 +388,11 @@ public class ContentTests : Fixture
         Assert.False(mesh.enabled);
         c.SendMessage("OnTriggerEnter", hand);
         Assert.True(mesh.enabled && mesh.sharedMaterial.mainTexture == c.textura && src.isPlaying);
+        c.SendMessage("OnTriggerExit", hand);
+        Host.Run(2);
+        c.SendMessage("OnTriggerEnter", hand);
+        Host.Run(6);
+        Assert.True(mesh.enabled);
         c.SendMessage("OnTriggerExit", hand);
         Host.Run(6);
         Assert.False(mesh.enabled);

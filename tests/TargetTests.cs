@@ -122,6 +122,14 @@ public class TargetTests : Fixture
         Transform s20 = Ar.transform.Find("static20");
         s20.position = new Vector3(1, 2, 3);
         var dt = MenuAplicacio.dt;
+        dt.StartStatic(Url("x", "missing"), false); // no metadata and nothing cached: nothing shown, no error
+        Host.Run(3);
+        Assert.Empty(Host.Errors);
+        Meta("x", "broken", "1");
+        dt.StartStatic(Url("x", "broken"), false); // bundle download fails: nothing cached
+        Host.Run(3);
+        Assert.Empty(Directory.GetFiles(data, "broken.*"));
+        Assert.Contains(Host.Errors, e => e.Contains("WWW download had an error"));
         dt.StartStatic(Url("k3x9", "gremlin"), false);
         Assert.True(Shows("Gremlin"));
         Assert.Equal(s20.position, Go.transform.position);

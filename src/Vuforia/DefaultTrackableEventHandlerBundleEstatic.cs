@@ -37,7 +37,7 @@ namespace Vuforia{
         bool showFingers=false;
         bool parp = true;
         System.DateTime start;
-        Quaternion rotacioARCamera;
+        Quaternion rotacioARCamera = Quaternion.identity;
         private TrackableBehaviour mTrackableBehaviour;
 
 
@@ -267,6 +267,9 @@ namespace Vuforia{
             yield return wwwMeta;
             JSONParser parser = new JSONParser();
             b=parser.ParseString(wwwMeta.text);
+            if (wwwMeta.error != null) {
+                b.SetBundleName(transform.name);
+            }
             string versioMetadata=b.Version;
             CheckBundle(b);
             string BundleURL;
@@ -297,11 +300,16 @@ namespace Vuforia{
                     videoVersioBundle=null;
                 }
                 if (wwwMeta.error != null) {
-                    b.SetBundleName(transform.name);
                     b.SetVersion(versioBundle);
                     b.SetVideoVersion(videoVersioBundle);
+                    versioMetadata=versioBundle;
                 }
                 if (reader != null) reader.Close();
+                if (wwwMeta.error != null && !System.IO.File.Exists(CachePath(b.BundleName, ".sion"))) {
+                    DownloadBundle=false;
+                    MenuAplicacio.onDownload=false;
+                    yield break;
+                }
                 if(b.Video!=null){
                     if(!System.IO.File.Exists(CachePath(b.BundleName, ".mp4")) || videoVersioBundle!=b.VideoVersion){
                         wwwVideo = new WWW(b.Video);
@@ -318,7 +326,7 @@ namespace Vuforia{
                             yield return null;
                         }
                         yield return wwwVideo;
-                        System.IO.File.WriteAllBytes(CachePath(b.BundleName, ".mp4"), wwwVideo.bytes);
+                        if(wwwVideo.error == null) System.IO.File.WriteAllBytes(CachePath(b.BundleName, ".mp4"), wwwVideo.bytes);
                     }
                 }
                 if(!System.IO.File.Exists(CachePath(b.BundleName, ".sion")) || versioBundle!=versioMetadata){
@@ -340,12 +348,12 @@ namespace Vuforia{
                     MenuAplicacio.slow=false;
                     yield return www;
                     yield return wwwThumb;
-                    System.IO.File.WriteAllBytes(CachePath(b.BundleName, ".sion"), www.bytes);
-                    System.IO.File.WriteAllBytes(CachePath(b.BundleName, ".png"), wwwThumb.texture.EncodeToPNG());
-                    System.IO.File.WriteAllText(CachePath(b.BundleName, ".txt"), jpe.GenerateMetaData(b.Estatic,b.Sphere,b.Gyro,b.Resize,b.Drag,b.Edit,b.Reorientar,b.Record,b.Version,b.VideoVersion));
                     if (www.error != null) {
                         throw new System.Exception("WWW download had an error:" + www.error);
                     }
+                    System.IO.File.WriteAllBytes(CachePath(b.BundleName, ".sion"), www.bytes);
+                    System.IO.File.WriteAllBytes(CachePath(b.BundleName, ".png"), wwwThumb.texture.EncodeToPNG());
+                    System.IO.File.WriteAllText(CachePath(b.BundleName, ".txt"), jpe.GenerateMetaData(b.Estatic,b.Sphere,b.Gyro,b.Resize,b.Drag,b.Edit,b.Reorientar,b.Record,b.Version,b.VideoVersion));
                     if(DefaultTrackableEventHandlerBundleLocal.bundle!=null) DefaultTrackableEventHandlerBundleLocal.bundle.Unload(true);
                     DefaultTrackableEventHandlerBundleLocal.bundle = www.assetBundle;
 
@@ -396,7 +404,7 @@ namespace Vuforia{
 
         public IEnumerator LoadStaticItem(string FileName, BundleEstatic be)
         {
-            MenuAplicacio.ARCamera.transform.rotation=new Quaternion(0, 0, 0,0);
+            MenuAplicacio.ARCamera.transform.rotation=Quaternion.identity;
             TrackerManager.Instance.GetTracker<ObjectTracker>().Stop();
             DownloadBundle=true;
             MenuAplicacio.progress=0;

@@ -150,7 +150,7 @@ namespace Vuforia{
                         yield return null;
                         if(run != runs) yield break;
                     }
-                    File.WriteAllBytes(DefaultTrackableEventHandlerBundleEstatic.CachePath(name, ".mp4"), wwwVideo.bytes);
+                    if(wwwVideo.error == null) File.WriteAllBytes(DefaultTrackableEventHandlerBundleEstatic.CachePath(name, ".mp4"), wwwVideo.bytes);
                 }
                 fromCache = fromCache && versio==b.Version;
                 if(!fromCache){

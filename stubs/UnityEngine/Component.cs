@@ -56,6 +56,8 @@ namespace UnityEngine
             return StartCoroutine((IEnumerator)m.Invoke(this, null));
         }
 
+        public void StopAllCoroutines() { Host.StopCoroutinesOf(this); }
+
         internal override void DestroyNow()
         {
             Host.StopCoroutinesOf(this);
