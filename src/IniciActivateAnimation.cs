@@ -41,9 +41,9 @@ public class IniciActivateAnimation : MonoBehaviour {
 	IEnumerator WaitForAnimation(float d)
 	{
 		yield return new WaitForSeconds(d);
-		foreach (Collider childCompnent in ObjecteAnimat.GetComponentsInChildren<Collider>())
+		foreach (Collider childComponent in ObjecteAnimat.GetComponentsInChildren<Collider>())
 		{
-			childCompnent.enabled = true;
+			childComponent.enabled = true;
 		}
 		if(hasNextTake){
 			ObjecteAnimat.GetComponent<Animation>().Play (nextTakeLoop.name);

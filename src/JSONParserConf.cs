@@ -14,24 +14,24 @@ public class JSONParserConf{
 	/// </summary>
 	public Conf ParseString(string val){
 		
-		Conf bundle = new Conf ();
+		Conf conf = new Conf ();
 		string[] parts = val.Split(',');
 		foreach (string s in parts) {
 			string[] sep = s.Split(':');
 			if(sep.Length>1){
 				string field = GetJSONValue(sep[0]);
 				if(field.Equals(VIBRACIO)){
-					bundle.SetVibracio(GetJSONValue(sep[1]));
+					conf.SetVibracio(GetJSONValue(sep[1]));
 				}
 				else if(field.Equals(QR_SCAN)){
-					bundle.SetQRScan(GetJSONValue(sep[1]));
+					conf.SetQRScan(GetJSONValue(sep[1]));
 				}
 				else if(field.Equals(QR_WINDOW)){
-					bundle.SetQRWindow(GetJSONValue(sep[1]));
+					conf.SetQRWindow(GetJSONValue(sep[1]));
 				}
 			}
 		}
-		return bundle;
+		return conf;
 	}
 	
 	private string GetJSONValue(string val){

@@ -354,7 +354,7 @@ public class MenuAplicacio : MonoBehaviour
 		clickBoto = false;
 	}
 	
-	IEnumerator Wait1Second()
+	IEnumerator WaitHalfSecond()
 	{
 		yield return new WaitForSeconds(0.5f);
 		Parpadeig();
@@ -365,7 +365,7 @@ public class MenuAplicacio : MonoBehaviour
 		if (slow)
 		{
 			parp = !parp;
-			StartCoroutine("Wait1Second");
+			StartCoroutine("WaitHalfSecond");
 		}
 		else
 		{

@@ -41,7 +41,7 @@ public class ShakeTexture : MonoBehaviour {
 		}
 	}
 	
-	System.Collections.IEnumerator Wait1Second()
+	System.Collections.IEnumerator WaitTenthSecond()
 	{
 		yield return new WaitForSeconds(0.1f);
 		Parpadeig();
@@ -57,7 +57,7 @@ public class ShakeTexture : MonoBehaviour {
 		if (transcorregut < duracio)
 		{
 			parp = !parp;
-			StartCoroutine("Wait1Second");
+			StartCoroutine("WaitTenthSecond");
 		}
 		else
 			showShake = false;

@@ -132,7 +132,7 @@ namespace Vuforia{
             MenuAplicacio.slow=false;
             ViewController.vAR_close.SetActive(true);
             onTrack = true;
-            Collider[] rendererComponents = GetComponentsInChildren<Collider>();
+            Collider[] colliderComponents = GetComponentsInChildren<Collider>();
             if(PrefController.vibrate) Handheld.Vibrate();
             MenuAplicacio.ARCamera.GetComponent<AddCameraShaderTimed>().AddShader();
             MenuAplicacio.ARCamera.GetComponent<AudioSource>().clip = Resources.Load("glup") as AudioClip;
@@ -142,7 +142,7 @@ namespace Vuforia{
                 if(PrefController.vibrate) Handheld.Vibrate();
                 StartCoroutine(DownloadAndCache());
             }
-            foreach (Collider component in rendererComponents)
+            foreach (Collider component in colliderComponents)
                 component.enabled = true;
             
         }
@@ -243,7 +243,7 @@ namespace Vuforia{
             yield return w;
         }
 
-        IEnumerator Wait1Second(){
+        IEnumerator WaitHalfSecond(){
             yield return new WaitForSeconds(0.5f);
             Parpadeig();
         }
@@ -252,7 +252,7 @@ namespace Vuforia{
             var temps = diff.TotalSeconds;
             if(temps < 3){
                 parp = !parp;
-                StartCoroutine("Wait1Second");
+                StartCoroutine("WaitHalfSecond");
             }else{
                 showFingers=false;
             }
