@@ -66,7 +66,7 @@ public class ParticleOnAnimationFrameImproved : MonoBehaviour {
 
 	GameObject spawnParticle()
 	{
-		GameObject res = Instantiate(particle) as GameObject;
+		GameObject res = Instantiate(particle);
 		res.transform.parent = gameObject.transform ;
 		// Activates the copy and its direct children so the effect shows even if they were
 		// inactive.

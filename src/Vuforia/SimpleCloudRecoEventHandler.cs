@@ -156,7 +156,7 @@ public class SimpleCloudRecoEventHandler : MonoBehaviour,
 			mCloudRecoBehaviour.CloudRecoEnabled = false;
 
 			// Copy name into ImageTargetbehaviour of template
-			((Component)ImageTargetTemplate).gameObject.GetComponent<DefaultTrackableEventHandlerBundleLocal>().BundleName = targetSearchResult.TargetName;
+			ImageTargetTemplate.gameObject.GetComponent<DefaultTrackableEventHandlerBundleLocal>().BundleName = targetSearchResult.TargetName;
 		DefaultTrackableEventHandlerBundleLocal.ITActual = "0";
 			// Unload(true) also destroys objects already loaded from the previous bundle, so its
 			// content is removed before the new target is tracked.
@@ -167,7 +167,7 @@ public class SimpleCloudRecoEventHandler : MonoBehaviour,
 			// the template.
 			mImageTracker.TargetFinder.ClearTrackables (false);
 			// The as cast yields null if the enabled behaviour is not an ImageTargetBehaviour.
-			ImageTargetBehaviour imageTargetBehaviour = mImageTracker.TargetFinder.EnableTracking(targetSearchResult, ((Component)ImageTargetTemplate).gameObject) as ImageTargetBehaviour;
+			ImageTargetBehaviour imageTargetBehaviour = mImageTracker.TargetFinder.EnableTracking(targetSearchResult, ImageTargetTemplate.gameObject) as ImageTargetBehaviour;
 
 			if(imageTargetBehaviour!=null){
 			mCloudRecoBehaviour.CloudRecoEnabled = false;

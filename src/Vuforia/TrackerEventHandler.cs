@@ -13,8 +13,7 @@ namespace Vuforia
         /// </summary>
         void Start()
         {
-            VuforiaBehaviour vuforiaBehaviour;
-            vuforiaBehaviour = (VuforiaBehaviour)GetComponent(typeof(VuforiaBehaviour));
+            VuforiaBehaviour vuforiaBehaviour = GetComponent<VuforiaBehaviour>();
             if (vuforiaBehaviour)
             {
                 vuforiaBehaviour.RegisterTrackerEventHandler(this);
