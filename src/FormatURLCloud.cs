@@ -22,8 +22,6 @@ public class FormatURLCloud : MonoBehaviour {
         output = output + substring + "/";
 
         from = url.IndexOf('_');
-        to = url.Length - 1;
-        length = to - (from + 1);
         substring = url.Substring((from + 1));
         bundleName = substring;
         output = output + substring + ".txt?dl=1";

@@ -22,8 +22,6 @@ public class FormatURLZenmeNix : MonoBehaviour {
         output = output + substring+".txt?token_hash=";
 
         from = url.IndexOf('=');
-        to = url.Length - 1;
-        length = to - (from + 1);
         substring = url.Substring((from + 1));
         output = output + substring+"&dl=1";
 

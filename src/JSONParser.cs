@@ -109,7 +109,6 @@ public class JSONParser {
 		int i0 = val.IndexOf('"');
 		int i1 = val.LastIndexOf('"');
 		int size = (i1-(i0+1));
-		string result = val.Substring (i0+1, size);
-		return result;
+		return val.Substring (i0+1, size);
 	}
 }

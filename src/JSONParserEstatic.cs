@@ -62,8 +62,7 @@ public class JSONParserEstatic {
 		int i0 = val.IndexOf('"');
 		int i1 = val.LastIndexOf('"');
 		int size = (i1-(i0+1));
-		string result = val.Substring (i0+1, size);
-		return result;
+		return val.Substring (i0+1, size);
 	}	
 	
 	/// <summary>

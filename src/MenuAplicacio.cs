@@ -135,8 +135,6 @@ public class MenuAplicacio : MonoBehaviour
 	
 	public void Update()
 	{
-		bool found = false;
-		
 		if (Input.GetMouseButtonDown(0) && !CheckOnTrack())
 		{
 			if (UICamera.hoveredObject == null || UICamera.hoveredObject.gameObject.name == "Window - AR")
@@ -179,11 +177,6 @@ public class MenuAplicacio : MonoBehaviour
 			else
 			{
 				if (Time.time < _doubleTapTimeD + 2.0f)
-				{
-					found = true;
-				}
-				
-				if (found)
 				{
 					Application.Quit();
 				}
@@ -246,7 +239,6 @@ public class MenuAplicacio : MonoBehaviour
 	
 	public void CheckCustomURL()
 	{
-		customURL = string.Empty;
 		customURL = CustomUrlSchemeAndroid.GetLaunchedUrl();
 		
 		if (customURL != string.Empty && customURL != null)

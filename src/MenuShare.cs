@@ -136,7 +136,7 @@ public class MenuShare : MonoBehaviour
     bool CheckOnTrack()
     {
         // True while any of the tracking handler types reports a tracked target.
-        return Vuforia.DefaultTrackableEventHandlerBundle.onTrack || Vuforia.DefaultTrackableEventHandlerBundleLocal.onTrack || Vuforia.DefaultTrackableEventHandlerBundleEstatic.onTrack || Vuforia.DefaultTrackableEventHandlerBundle.onTrack;
+        return Vuforia.DefaultTrackableEventHandlerBundle.onTrack || Vuforia.DefaultTrackableEventHandlerBundleLocal.onTrack || Vuforia.DefaultTrackableEventHandlerBundleEstatic.onTrack;
     }
 
     public void OnApplicationPause(bool pause)

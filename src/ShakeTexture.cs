@@ -28,8 +28,7 @@ public class ShakeTexture : MonoBehaviour {
 		// Integer division. A 1080-pixel-high screen gives a 360-high, 180-wide hint in the
 		// bottom-left corner.
 		float screenHeight = Screen.height / 3;
-		float screenWidth;
-		screenWidth = Screen.height / 6;
+		float screenWidth = Screen.height / 6;
 		
 		Vector2 inicial = new Vector2(0, Screen.height - screenHeight);
 		if (showShake)

@@ -290,9 +290,8 @@ namespace Vuforia{
                 string videoVersioBundle;
                 if(System.IO.File.Exists(CachePath(b.BundleName, ".txt"))){
                     theSourceFile = new System.IO.FileInfo (CachePath(b.BundleName, ".txt"));
-                    BundleEstatic be = new BundleEstatic();
                     reader = theSourceFile.OpenText();
-                    be=jpe.ParseString(reader.ReadToEnd());
+                    BundleEstatic be=jpe.ParseString(reader.ReadToEnd());
                     versioBundle = be.Version;
                     videoVersioBundle = be.VideoVersion;
                 }else{
